@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LevelDestructor : MonoBehaviour
+{
+    private void OnTriggerExit(Collider other)
+    {
+        if(other.gameObject.CompareTag("Player"))
+        {
+            Destroy(transform.parent.gameObject);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PickUper : MonoBehaviour
+{
+    public AudioSource sound;
+    public InfoBoard info;
+}

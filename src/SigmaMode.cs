@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SigmaMode : MonoBehaviour
+{
+    public static bool rm = true;
+
+    void Update()
+    {
+        gameObject.GetComponent<SpriteRenderer>().enabled = rm;
+    }
+}
