@@ -284,7 +284,7 @@ public class GameDataSaver : MonoBehaviour
         TranslationDictionary.language = (Language)gameData.language;
         translator.TranslateAll();
         Language.texts = Enum.GetNames(typeof(Language));
-        Language.current = gameData.language;
+        Language.SetScroller(gameData.language);
     }
 
 

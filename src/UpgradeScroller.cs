@@ -139,6 +139,7 @@ public class UpgradeScroller : MonoBehaviour
         if (Wallet.Spend(price) == true)
         {
             boughtLevel++;
+            GameDataSaver.GetMoney();
         }
         SetPrice();
     }

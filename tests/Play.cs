@@ -52,12 +52,18 @@ public abstract class Play : IDisposable
         Program.Start();
     }
 
-    /// <summary>The title's Play, then Go, then the three tutorial pages when they show.</summary>
+    /// <summary>A new start, then the race.</summary>
     protected void ToRace(string savedFields = null, int seed = 1)
     {
         Start(savedFields, seed);
+        Go();
+    }
+
+    /// <summary>From the title's main page: Play, then Go, then the three tutorial pages when they show.</summary>
+    protected void Go()
+    {
         Run("click play", "wait 1", "click go", "wait 0.1");
-        if (!GameDataSaver.gameData.tutorialed) Run("click next", "click next", "click next");
+        if (GameMenuScript.tutorialState != 0) Run("click next", "click next", "click next");
     }
 
     /// <summary>Runs command lines and returns what they printed.</summary>
