@@ -110,7 +110,7 @@ public static partial class Program
         Box(player, 2, 1.4f, 4.5f);
         PlayerMovement movement = player.AddComponent<PlayerMovement>().Set("gearRatios", new[] { 250f, 450f, 650f, 850f })
             .Set("speedText", speed).Set("gearText", gear).Set("brakingSound", Sound(player, "BrakingSound", true))
-            .Set("gearshiftSound", Sound(player, "GearshiftSound")).Set("handlingAcceleration", 0.04f).Set("handlingDrag", 0.15f)
+            .Set("gearshiftSound", Sound(player, "GearshiftSound")).Set("handlingAcceleration", 0.04f).Set("handlingDrag", 0.08f)
             .Set("Speedometer", speedometer).Set("RPMmeter", rpmMeter);
         player.AddComponent<PlayerLife>().Set("gameOverMenu", over).Set("gameUI", hud).Set("gameOverScoreText", results[0])
             .Set("gameOverEarnedText", results[1]).Set("gameOverDistanceText", results[2]).Set("gameOverDrivingText", results[3])
@@ -173,7 +173,8 @@ public static partial class Program
         second.transform.Find("Infinitor").GetComponent<Infinitor>().Set("road", first);
         Object.Instantiate(first, Vector3.zero, Quaternion.identity).name = "Level0";
         Box(Make("RoadSurface", x: 4.75f, y: -1, z: 100, tag: "LevelCollider"), 40, 1, 400);
-        Box(Make("TrafficAnihilator", x: 4.75f, z: -80, tag: "LevelCollider"), 40, 4, 2).gameObject.AddComponent<TrafficAnihilator>();
+        // A level long, so that no car that falls behind it is skipped when it moves on a level.
+        Box(Make("TrafficAnihilator", x: 4.75f, z: -200, tag: "LevelCollider"), 40, 4, 198.5f).gameObject.AddComponent<TrafficAnihilator>();
     }
 
     /// <summary>
@@ -219,21 +220,22 @@ public static partial class Program
             GameObject markers = Make("LaneMarkers" + (i + 1), level, lanes[i]);
             foreach (float z in new[] { 40f, 80f, 120f, 160f }) Make("SpawnPoint", markers, z: z);
         }
-        GameObject Across(string name, float z, float length = 1, string tag = "Untagged") =>
-            Box(Make(name, level, 4.75f, 0, z, tag), 12, 4, length, true).gameObject;
+        // Triggers across the road; those only the player meets stand above the rays that the traffic casts.
+        GameObject Across(string name, float z, float y = 1, float length = 1, string tag = "Untagged") =>
+            Box(Make(name, level, 4.75f, y, z, tag), 12, 4, length, true).gameObject;
         Across("TrafficSpawner", 1).AddComponent<TrafficSpawner>().Set("carPrefabs", cars).Set("obstaclePrefabs", new[] { obstacle })
             .Set("collectiblePrefabs", collectibles);
         Across("TrafficSpawnerRP", 3).AddComponent<TrafficSpawnerRP>().Set("carPrefabs", cars);
         Across("Infinitor", 20).AddComponent<Infinitor>().Set("roadPosition", Make("NextLevel", level, z: 198.5f).transform);
         Across("RoadColliderMover", 150).AddComponent<RoadColliderMover>();
         Across("LevelDestructor", 210).AddComponent<LevelDestructor>();
-        Across("Crossing", 100, 4, "Crossing").AddComponent<Crossing>().Set("score", 100).Set("scoreMultiplierIncrease", 0.2f);
+        Across("Crossing", 100, 0, 4, "Crossing").AddComponent<Crossing>().Set("score", 100).Set("scoreMultiplierIncrease", 0.2f);
         TrafficLightController Lamp(string name, float x)
         {
             GameObject lamp = Make(name, level, x, 4, 60);
             return lamp.AddComponent<TrafficLightController>().Set("greenLight", Add<Light>("Green", lamp)).Set("redLight", Add<Light>("Red", lamp));
         }
-        Across("TrafficLight", 60, 1, "TrafficLight").AddComponent<TrafficLight>().Set("swichTime", 6f)
+        Across("TrafficLight", 60, 0, 1, "TrafficLight").AddComponent<TrafficLight>().Set("swichTime", 6f)
             .Set("light1", Lamp("LampRight", 11)).Set("light2", Lamp("LampLeft", -1.5f));
         Box(Make("Hole", level, 9.25f, 0, 130), 2, 0.5f, 2, true).gameObject.AddComponent<Hole>();
         Box(Make("SidewalkRight", level, 12.25f, 0, 99.25f, "Sidewalk"), 3, 0.3f, 198.5f);

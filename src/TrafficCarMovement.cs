@@ -191,7 +191,7 @@ public class TrafficCarMovement : MonoBehaviour
             else if (hit.collider.gameObject.CompareTag("Crossing"))
             {
                 forwardForce = startForwardForce * 0.5f;
-                if (direction ? rb.velocity.z > forwardForce * 8 : rb.velocity.z < forwardForce * 8)
+                if (direction ? rb.velocity.z > forwardForce * 8 : rb.velocity.z < -forwardForce * 8)
                 {
                     rb.AddForce(-transform.forward * 200 * Time.deltaTime, ForceMode.VelocityChange);
                     brake = true;

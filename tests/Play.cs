@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -82,6 +83,16 @@ public abstract class Play : IDisposable
     protected static GameData Saved() => JsonUtility.FromJson<GameData>(File.ReadAllText("gameData.json"));
 
     protected static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
+
+    protected static Rigidbody Body => Find("Player").GetComponent<Rigidbody>();
+
+    /// <summary>A copy of a template of the race scene, as its spawners make them.</summary>
+    protected static GameObject Place(string template, float x, float z, int lane = 2) 
+    {
+        GameObject made = Object.Instantiate(Find(template), new Vector3(x, 0, z), Quaternion.identity);
+        if (made.GetComponent<TrafficCarMovement>() is TrafficCarMovement car) car.currentLane = lane;
+        return made;
+    }
 
     public void Dispose()
     {
