@@ -58,4 +58,104 @@ public class RoadTests : Play
         Run("hold Vertical 1", "wait 3");
         Assert.True(Body.velocity.z > basePower + 2);
     }
+
+    /// <summary>The race with no traffic but what a test places, driving in lane 2 for the given seconds.</summary>
+    void EmptyRoad(float drive, string saved = Tutorialed)
+    {
+        ToRace(saved);
+        Run("hold Vertical 1", "wait " + drive);
+        foreach (GameObject car in GameObject.FindGameObjectsWithTag("Traffic")) Object.Destroy(car);
+    }
+
+    static float Z => Body.position.z;
+
+    [Fact]
+    public void PassingALevelPlacesTheNextAndLeavingItRemovesItWithItsObstacles()
+    {
+        ToRace(Tutorialed);
+        Vector3 anihilator = Find("TrafficAnihilator").transform.position;
+        Run("hold Vertical 1", "wait 2");
+        Assert.Equal(198.5f, Find("Level1").transform.position.z);
+        Run("wait 6");
+        Assert.Equal(anihilator.z + 198.5f, Find("TrafficAnihilator").transform.position.z);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Obstacle"), o => o.transform.position.z < 198.5f);
+        LevelController.level = 7;
+        Run("wait 2");
+        Assert.DoesNotContain(Engine.Objects, o => o.name == "Level0");
+        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Obstacle"), o => o.transform.position.z < 198.5f);
+        Assert.Equal((397f, 4), (Find("Level8").transform.position.z, TrafficSpawner.numberOfCarsToSpawn));
+    }
+
+    [Fact]
+    public void TrafficSpawnsInTheDifficultysDirectionsAndKeepsComing()
+    {
+        ToRace(Tutorialed + ", \"difficulty\": 1");
+        Run("wait 1");
+        GameObject[] cars = GameObject.FindGameObjectsWithTag("Traffic");
+        Assert.NotEmpty(cars);
+        foreach (GameObject car in cars)
+        {
+            bool oncoming = car.GetComponent<TrafficCarMovement>().currentLane > 2;
+            Assert.Equal(oncoming ? 180 : 0, car.transform.rotation.eulerAngles.y, 1);
+            Assert.Equal(oncoming, car.GetComponent<Rigidbody>().velocity.z < 0);
+        }
+        int spawned = TrafficSpawner.carsSpawned;
+        Run("wait 10");
+        Assert.True(TrafficSpawner.carsSpawned > spawned);
+    }
+
+    [Fact]
+    public void CarsBrakeBehindSlowerOnesAndChangeLaneWithBlinkers()
+    {
+        EmptyRoad(0.1f);
+        Place("Van", 0.25f, 10, 4).GetComponent<TrafficCarMovement>().forwardForce = 0.4f;
+        GameObject car = Place("Sedan", 0.25f, -10, 4);
+        Run("wait 1");
+        Assert.True(car.transform.Find("BrakeLights").GetComponent<Light>().enabled);
+        Assert.Equal(6, car.GetComponent<Rigidbody>().velocity.z, 0);
+        bool blinked = false;
+        for (int i = 0; i < 60 && car.transform.position.x < 3; i++)
+        {
+            Run("wait 0.1");
+            blinked |= car.transform.Find("BlinkerRight").GetComponent<Light>().enabled;
+        }
+        Assert.True(blinked);
+        Assert.Equal(3, car.GetComponent<TrafficCarMovement>().currentLane);
+        Assert.True(car.GetComponent<Rigidbody>().velocity.z > 12);
+    }
+
+    [Fact]
+    public void CarsStopBeforeARedLightGoAtGreenAndSlowAtACrossingInEitherDirection()
+    {
+        EmptyRoad(0.1f);
+        TrafficLight light = Find("Level0").transform.Find("TrafficLight").GetComponent<TrafficLight>();
+        light.CancelInvoke("SwitchLight");
+        light.red = true;
+        GameObject car = Place("Sedan", 3.25f, 30, 3), oncoming = Place("Van", 0.25f, 125, 4);
+        oncoming.transform.Rotate(0, 180, 0);
+        Run("wait 4");
+        Assert.InRange(car.transform.position.z, 40, 57.5f);
+        Assert.InRange(car.GetComponent<Rigidbody>().velocity.z, -2, 2);
+        float slowest = 0;
+        light.red = false;
+        for (int i = 0; i < 30; i++)
+        {
+            Run("wait 0.1");
+            slowest = System.Math.Max(slowest, oncoming.GetComponent<Rigidbody>().velocity.z);
+        }
+        Assert.True(car.transform.position.z > 62);
+        Assert.True(oncoming.transform.position.z < 98 && slowest > -8);
+    }
+
+    [Fact]
+    public void CarsGoWhenTheyLeaveTheRoadTouchTheAnihilatorOrCrashIntoEachOther()
+    {
+        EmptyRoad(0.1f);
+        GameObject lifted = Place("Sedan", 9.25f, 30, 1), behind = Place("Sedan", 9.25f, -150, 1);
+        lifted.transform.position = new Vector3(9.25f, 1, 30);
+        GameObject first = Place("Van", 0.25f, 60, 4), second = Place("Van", 0.25f, 55.6f, 4);
+        second.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 20);
+        Run("wait 0.1");
+        Assert.All(new[] { lifted, behind, first, second }, car => Assert.DoesNotContain(car, Engine.Objects));
+    }
 }
