@@ -230,12 +230,12 @@ public class PlayerLife : MonoBehaviour
     void UpdateParticles()
     {
         float durPercent = (float)durability / (float)startDurability;
-        if(durPercent <= 0.1)
+        if(durPercent <= 0.1f)
         {
             if (!smoke2.isPlaying) { smoke2.Play(); }
             if (smoke1.isPlaying) { smoke1.Stop(); }
         }
-        else if (durPercent <= 0.3)
+        else if (durPercent <= 0.3f)
         {
             if (!smoke1.isPlaying) { smoke1.Play(); }
             if (smoke2.isPlaying) { smoke2.Stop(); }

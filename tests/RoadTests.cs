@@ -2,6 +2,7 @@
 // crashes, scoring, pickups and hazards.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -65,6 +66,9 @@ public class RoadTests : Play
         ToRace(saved);
         Run("hold Vertical 1", "wait " + drive);
         foreach (GameObject car in GameObject.FindGameObjectsWithTag("Traffic")) Object.Destroy(car);
+        TrafficLight light = Find("Level0").transform.Find("TrafficLight").GetComponent<TrafficLight>();
+        light.CancelInvoke("SwitchLight");
+        light.red = false;
     }
 
     static float Z => Body.position.z;
@@ -129,7 +133,6 @@ public class RoadTests : Play
     {
         EmptyRoad(0.1f);
         TrafficLight light = Find("Level0").transform.Find("TrafficLight").GetComponent<TrafficLight>();
-        light.CancelInvoke("SwitchLight");
         light.red = true;
         GameObject car = Place("Sedan", 3.25f, 30, 3), oncoming = Place("Van", 0.25f, 125, 4);
         oncoming.transform.Rotate(0, 180, 0);
@@ -157,5 +160,65 @@ public class RoadTests : Play
         second.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 20);
         Run("wait 0.1");
         Assert.All(new[] { lifted, behind, first, second }, car => Assert.DoesNotContain(car, Engine.Objects));
+    }
+
+    static float Logged(string output, string what) => float.Parse(Regex.Match(output, what + @": ([\d.]+)").Groups[1].Value);
+
+    [Fact]
+    public void HittingACarDealsDamageByTheRelativeSpeedAndScratchesOrDestroysIt()
+    {
+        EmptyRoad(2);
+        Place("Sedan", 6.25f, Z + 12);
+        float weak = Logged(Run("wait 2"), "DamageFront");
+        Assert.InRange(weak, 1, 15);
+        Assert.StartsWith("Scratched Car +", Screen()["Bonus1"]);
+        Assert.Equal(100 - ((int)(weak * 2) - 2), int.Parse(Screen()["Durability"]));
+        GameObject still = Place("Van", 6.25f, Z + 15);
+        still.GetComponent<TrafficCarMovement>().forwardForce = 0;
+        float strong = Logged(Run("wait 1"), "DamageFront");
+        Assert.True(strong > 15);
+        Assert.StartsWith("Destroyed Car +", Screen()["Bonus1"]);
+        Assert.Equal(100 - ((int)(weak * 2) - 2) - ((int)(strong * 2) - 2), int.Parse(Screen()["Durability"]));
+        Assert.Contains("Impact", Screen()["sounds"]);
+        Assert.InRange(still.GetComponent<Rigidbody>().velocity.magnitude, 0, 0.1f);
+        Run("wait 3");
+        Assert.DoesNotContain(still, Engine.Objects);
+    }
+
+    [Fact]
+    public void AnObstacleTakesHitsUntilOneExceedsWhatIsLeftThenFliesOffAndGoes()
+    {
+        EmptyRoad(2);
+        GameObject barrier = Place("Barrier", 6.25f, Z + 15);
+        float hit = Logged(Run("wait 1"), "DamageFront");
+        Assert.Equal(100 - ((int)hit - 2), int.Parse(Screen()["Durability"]));
+        Assert.Equal(30 - hit, barrier.GetComponent<ObstacleDestroyer>().damageToDestroy, 3);
+        barrier.transform.position = new Vector3(6.25f, 0, Z + 15);
+        Run("wait 1");
+        Assert.StartsWith("Destroyed Obstacle +", Screen()["Bonus1"]);
+        Assert.True(barrier.GetComponent<Rigidbody>().velocity.y > 5);
+        Run("wait 3");
+        Assert.DoesNotContain(barrier, Engine.Objects);
+    }
+
+    [Fact]
+    public void DamageRulesForSidesWeakHitsSoundsAndSmoke()
+    {
+        ToRace(Tutorialed);
+        PlayerLife life = Find("Player").GetComponent<PlayerLife>();
+        Assert.Equal((3.5f, 13f), (life.GetDamage(10, 2.5f, true), life.GetDamage(10, 3, false)));
+        life.dealDamage(2);
+        Run("wait 0.1");
+        Assert.Equal(("100", ""), (Screen()["Durability"], Screen()["smoke"]));
+        foreach ((int damage, string sound) in new[] { (12, "LightImpact"), (13, "Impact 1.00"), (53, "HeavyImpact") })
+        {
+            life.dealDamage(damage);
+            Assert.Contains(sound, Run("wait 0.1", "show"));
+            Run("wait 1");
+        }
+        Assert.Equal(("28", "Smoke"), (Screen()["Durability"], Screen()["smoke"]));
+        life.dealDamage(20);
+        Run("wait 0.1");
+        Assert.Equal(("10", "ThickSmoke"), (Screen()["Durability"], Screen()["smoke"]));
     }
 }
