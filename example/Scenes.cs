@@ -164,8 +164,8 @@ public static partial class Program
         templates.SetActive(false);
         GameObject[] cars = { TrafficCar(templates, "Sedan"), TrafficCar(templates, "Van") };
         GameObject barrier = Obstacle(templates, "Barrier", 30), bin = Obstacle(templates, "Bin", 10);
-        GameObject[] collectibles = { Collectible(templates, "Repair", "repair"), Collectible(templates, "Multiplier", "multiplier"),
-            Collectible(templates, "SpeedBoost", "speed") };
+        GameObject[] collectibles = { Collectible(templates, "RepairPickup", "repair"), Collectible(templates, "MultiplierPickup", "multiplier"),
+            Collectible(templates, "SpeedPickup", "speed") };
         // Two like templates point at each other, so that each new level is copied from a template and not
         // from the live level before it (Instantiate points references into the copied hierarchy at the copy).
         GameObject first = Level(templates, cars, barrier, collectibles, bin), second = Level(templates, cars, barrier, collectibles, bin);

@@ -2,6 +2,7 @@
 // crashes, scoring, pickups and hazards.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -68,7 +69,7 @@ public class RoadTests : Play
         foreach (GameObject car in GameObject.FindGameObjectsWithTag("Traffic")) Object.Destroy(car);
         TrafficLight light = Find("Level0").transform.Find("TrafficLight").GetComponent<TrafficLight>();
         light.CancelInvoke("SwitchLight");
-        light.red = false;
+        if (light.red) typeof(TrafficLight).GetMethod("SwitchLight", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(light, null);
     }
 
     static float Z => Body.position.z;
@@ -220,5 +221,98 @@ public class RoadTests : Play
         life.dealDamage(20);
         Run("wait 0.1");
         Assert.Equal(("10", "ThickSmoke"), (Screen()["Durability"], Screen()["smoke"]));
+    }
+
+    [Fact]
+    public void ScoreGrowsWithDistanceAndBonusesRaiseTheMultiplierOnlyAtStreakSpeed()
+    {
+        EmptyRoad(1, Tutorialed + ", \"difficulty\": 1");
+        Assert.Equal("x1 (0.50, 0.50, 0.50)", Screen()["Multiplier"]);
+        int score = int.Parse(Screen()["Score"]);
+        Run("wait 2");
+        Assert.Equal("x1", Screen()["Multiplier"]);
+        Assert.True(int.Parse(Screen()["Score"]) > score + 30);
+        Place("Van", 3.25f, Z + 15, 3).GetComponent<TrafficCarMovement>().forwardForce = 0;
+        Run("wait 1.2");
+        Assert.StartsWith("Close Overtake  +", Screen()["Bonus1"]);
+        Scorer scorer = Find("Player").GetComponent<Scorer>();
+        float raised = scorer.BaseScoreMultiplier;
+        Assert.True(raised > 1);
+        Run("wait 3");
+        Assert.True(scorer.BaseScoreMultiplier < raised + 0.2f);
+        Assert.Equal("High Speed  x1.5", Screen()["Info1"]);
+        Assert.DoesNotContain("Close Overtake", Run("show"));
+        Run("hold Horizontal -1", "wait 0.7", "hold Horizontal 0", "wait 0.3");
+        Assert.Equal("Wrong Way  x2", Screen()["Info2"]);
+        Run("hold Vertical -1", "wait 2");
+        Assert.Equal(("x2 (0.50, 0.50, 0.50)", 1f), (Screen()["Multiplier"], scorer.BaseScoreMultiplier));
+        Assert.Equal("Wrong Way  x2", Screen()["Info1"]);
+    }
+
+    [Fact]
+    public void PickupsRepairRaiseTheMultiplierOnlyAtStreakSpeedAndBoostPowerForTenSeconds()
+    {
+        EmptyRoad(1);
+        Find("Player").GetComponent<PlayerLife>().dealDamage(32);
+        GameObject multiplier = Place("MultiplierPickup", 6.25f, Z + 8);
+        Run("wait 0.6");
+        Assert.DoesNotContain(multiplier, Engine.Objects);
+        Assert.Contains("PickupSound", Screen()["sounds"]);
+        Assert.False(Screen().ContainsKey("Bonus1"));
+        Place("RepairPickup", 6.25f, Z + 8);
+        Run("wait 0.6");
+        Assert.Equal(("Picked Up +20 Durability", "90"), (Screen()["Bonus1"], Screen()["Durability"]));
+        Run("wait 2.5");
+        Place("RepairPickup", 6.25f, Z + 10);
+        Place("MultiplierPickup", 6.25f, Z + 20);
+        Place("SpeedPickup", 6.25f, Z + 30);
+        Run("wait 1.5");
+        Assert.Equal("100", Screen()["Durability"]);
+        Assert.Contains("Picked Up +Speed", Run("show"));
+        Assert.Contains("Picked Up +x1", Run("show"));
+        FieldInfo boost = typeof(PlayerMovement).GetField("powerBoost", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Equal(0.2f, boost.GetValue(Find("Player").GetComponent<PlayerMovement>()));
+        Run("wait 10");
+        Assert.Equal(0f, boost.GetValue(Find("Player").GetComponent<PlayerMovement>()));
+    }
+
+    [Fact]
+    public void HolesSidewalksAndTrafficLightsActOnTheCar()
+    {
+        EmptyRoad(0.1f);
+        Body.position = new Vector3(9.25f, 0, 120);
+        Body.velocity = new Vector3(0, 0, 40);
+        Run("hold Vertical 0", "wait 0.3");
+        Assert.Equal(("72", "Ran over Hole +100"), (Screen()["Durability"], Screen()["Bonus1"]));
+        Assert.InRange(Body.velocity.z, 15, 16);
+        Body.position = new Vector3(9.25f, 0, 120);
+        Body.velocity = new Vector3(0, 0, 80);
+        Run("wait 0.3");
+        Assert.Equal("64", Screen()["Durability"]);
+        Assert.EndsWith("+x0.2", Screen()["Bonus1"]);
+        Run("hold Vertical 1", "hold Horizontal 1", "wait 2");
+        Assert.Equal(0.27f, Body.position.y, 3);
+    }
+
+    [Fact]
+    public void TrafficLightsAlternateWithOneLampColourAndRunningARedOneScores()
+    {
+        EmptyRoad(0.1f);
+        TrafficLight light = Find("Level0").transform.Find("TrafficLight").GetComponent<TrafficLight>();
+        light.InvokeRepeating("SwitchLight", 6, 6);
+        void Lamps(bool red)
+        {
+            Assert.Equal(red, light.red);
+            foreach (string lamp in new[] { "LampRight", "LampLeft" })
+                Assert.Equal((red, !red), (light.transform.parent.Find(lamp).Find("Red").GetComponent<Light>().enabled,
+                    light.transform.parent.Find(lamp).Find("Green").GetComponent<Light>().enabled));
+        }
+        Lamps(false);
+        Run("wait 6");
+        Lamps(true);
+        Body.position = new Vector3(6.25f, 0, 55);
+        Body.velocity = new Vector3(0, 0, 20);
+        Run("wait 0.5");
+        Assert.StartsWith("Ran through Red light +", Screen()["Bonus1"]);
     }
 }
