@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
             Engine.Instantiate(original, position, rotation);
-
-        public override string ToString() => name;
     }
 
     public class GameObject : Object

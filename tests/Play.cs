@@ -28,7 +28,7 @@ public abstract class Play : IDisposable
     readonly string folder = Directory.CreateTempSubdirectory("game").FullName;
     readonly string previousFolder = Directory.GetCurrentDirectory();
     readonly TextWriter console = Console.Out;
-    StringWriter output = new StringWriter();
+    readonly StringWriter output = new StringWriter();
 
     protected Play()
     {
@@ -70,10 +70,9 @@ public abstract class Play : IDisposable
     /// <summary>Runs command lines and returns what they printed.</summary>
     protected string Run(params string[] lines)
     {
-        output = new StringWriter();
-        Console.SetOut(output);
+        int from = output.GetStringBuilder().Length;
         foreach (string line in lines) Program.Execute(line);
-        return output.ToString();
+        return output.ToString().Substring(from);
     }
 
     /// <summary>The screen as `show` prints it, by key.</summary>
@@ -94,10 +93,12 @@ public abstract class Play : IDisposable
         return made;
     }
 
+    /// <summary>A script that throws is logged and play goes on, as in Unity; no test may see that.</summary>
     public void Dispose()
     {
         Console.SetOut(console);
         Directory.SetCurrentDirectory(previousFolder);
         Directory.Delete(folder, true);
+        Assert.DoesNotContain("Exception:", output.ToString());
     }
 }
