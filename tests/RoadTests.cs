@@ -157,10 +157,13 @@ public class RoadTests : Play
         EmptyRoad(0.1f);
         GameObject lifted = Place("Sedan", 9.25f, 30, 1), behind = Place("Sedan", 9.25f, -150, 1);
         lifted.transform.position = new Vector3(9.25f, 1, 30);
-        GameObject first = Place("Van", 0.25f, 60, 4), second = Place("Van", 0.25f, 55.6f, 4);
+        GameObject first = Place("Van", 0.25f, 60, 4), second = Place("Van", 0.25f, 55.6f, 4), gentle = Place("Van", 3.25f, 55.6f, 3);
         second.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 20);
+        gentle.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 4);
+        Place("Van", 3.25f, 60, 3);
         Run("wait 0.1");
         Assert.All(new[] { lifted, behind, first, second }, car => Assert.DoesNotContain(car, Engine.Objects));
+        Assert.Contains(gentle, Engine.Objects);
     }
 
     static float Logged(string output, string what) => float.Parse(Regex.Match(output, what + @": ([\d.]+)").Groups[1].Value);
@@ -314,5 +317,25 @@ public class RoadTests : Play
         Body.velocity = new Vector3(0, 0, 20);
         Run("wait 0.5");
         Assert.StartsWith("Ran through Red light +", Screen()["Bonus1"]);
+    }
+
+    [Fact]
+    public void TheMultiplierBaseDecaysByTierIsCappedAtTenAndSpeedMultipliesIt()
+    {
+        ToRace(Tutorialed);
+        Scorer scorer = Find("Player").GetComponent<Scorer>();
+        foreach ((float from, float to) in new[] { (7.5f, 7.1f), (5f, 4.7f), (3f, 2.8f), (2f, 1.9f), (1f, 1f) })
+        {
+            scorer.BaseScoreMultiplier = from;
+            scorer.BaseMultiplierDecrease();
+            Assert.Equal(to, scorer.BaseScoreMultiplier, 3);
+        }
+        foreach ((float speed, float multiplier) in new[] { (50f, 30f), (40f, 20f), (30f, 15f), (20f, 10f), (15f, 1f) })
+        {
+            Body.velocity = new Vector3(0, 0, speed);
+            scorer.BaseScoreMultiplier = 12;
+            scorer.UpdateScoreMultiplier();
+            Assert.Equal(multiplier, scorer.scoreMultiplier, 3);
+        }
     }
 }
