@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<GameObject> toDestroy = new List<GameObject>();
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo method, bool takesArgument)> methods = new Dictionary<(Type, string), (MethodInfo, bool)>();
         const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         internal static int activeScene = -1;
         internal static int? sceneToLoad;
@@ -140,16 +140,17 @@ namespace UnityEngine
         internal static void Send(Behaviour target, string message, object argument = null)
         {
             Type type = target.GetType();
-            if (!methods.TryGetValue((type, message), out MethodInfo method))
+            if (!methods.TryGetValue((type, message), out var found))
             {
-                for (Type t = type; t != null && method == null; t = t.BaseType)
-                    method = t.GetMethods(AnyInstance).FirstOrDefault(m => m.Name == message && m.GetParameters().Length <= 1);
-                methods[(type, message)] = method;
+                for (Type t = type; t != null && found.method == null; t = t.BaseType)
+                    found.method = t.GetMethods(AnyInstance).FirstOrDefault(m => m.Name == message && m.GetParameters().Length <= 1);
+                found.takesArgument = found.method?.GetParameters().Length == 1;
+                methods[(type, message)] = found;
             }
-            if (method == null) return;
+            if (found.method == null) return;
             try
             {
-                method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
+                found.method.Invoke(target, found.takesArgument ? new[] { argument } : null);
             }
             catch (TargetInvocationException e)
             {

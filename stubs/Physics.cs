@@ -83,13 +83,11 @@ namespace UnityEngine
             }
 
             List<BoxCollider> live = Live().ToList();
+            Rigidbody[] body = live.Select(c => c.body).ToArray();
             var now = new List<(BoxCollider a, BoxCollider b)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
-                {
-                    Rigidbody ra = live[i].body, rb = live[j].body;
-                    if (ra != rb && Overlap(live[i], live[j])) now.Add((live[i], live[j]));
-                }
+                    if (body[i] != body[j] && Overlap(live[i], live[j])) now.Add((live[i], live[j]));
             var before = new HashSet<(BoxCollider, BoxCollider)>(contacts);
             var after = new HashSet<(BoxCollider, BoxCollider)>(now);
             // Triggers first, so that a trigger ahead of a box is known before the boxes touch.
