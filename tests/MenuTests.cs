@@ -6,8 +6,6 @@ using Xunit;
 
 public class MenuTests : Play
 {
-    const string Tutorialed = "\"tutorialed\": true";
-
     static bool Silent(string sounds) => !sounds.Contains("Music") && !sounds.Contains("Engine") && !sounds.Contains("Braking");
 
     [Fact]

@@ -18,6 +18,8 @@ public abstract class Play : IDisposable
     // values of every plain static field are kept here and put back before each test.
     static List<(FieldInfo field, object value)> firstValues;
 
+    protected const string Tutorialed = "\"tutorialed\": true";
+
     [ModuleInitializer]
     internal static void KeepFirstValues() => firstValues = new[] { typeof(Wallet).Assembly, typeof(Engine).Assembly }
         .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)

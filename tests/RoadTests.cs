@@ -9,8 +9,6 @@ using Xunit;
 
 public class RoadTests : Play
 {
-    const string Tutorialed = "\"tutorialed\": true";
-
     string Loudest(string prefix) => Screen()["sounds"].Split(", ").Where(s => s.StartsWith(prefix))
         .OrderByDescending(s => float.Parse(s.Split(' ')[1])).First().Split(' ')[0];
 
