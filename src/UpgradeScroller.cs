@@ -56,13 +56,13 @@ public class UpgradeScroller : MonoBehaviour
     {
         sound.Play();
 
-        // With loop set, stepping left from level 0 wraps to the next buyable level; without it
-        // the value stays at 0.
+        // With loop set, stepping left from level 0 wraps to the next buyable level, or to the top
+        // level once all are bought; without it the value stays at 0.
         if(current == 0)
         {
             if (loop == true)
             {
-                current = boughtLevel + 1;
+                current = Mathf.Min(boughtLevel + 1, maxLevel - 1);
             }
         }
         else {

@@ -28,6 +28,11 @@ public class RuleTests : Play
         Assert.Equal(3, power.current);
         power.SetScroller(4);
         Assert.Equal("5", Find("PowerLevel").GetComponent<TextMeshProUGUI>().text);
+        power.SetBought(11);
+        power.loop = true;
+        power.SetScroller(0);
+        power.Left();
+        Assert.Equal("12", Find("PowerLevel").GetComponent<TextMeshProUGUI>().text);
         power.SetBought(12);
         Assert.Equal(0, power.boughtLevel);
         Assert.Equal(1000, power.price);
