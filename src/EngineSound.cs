@@ -68,7 +68,7 @@ public class EngineSound : MonoBehaviour
         }
         if (playing != targetSound)
         {
-            if (fading != null)
+            if (fading != null && fading != targetSound)
             {
                 fading.volume = 0;
             }
