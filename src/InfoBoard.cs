@@ -79,6 +79,7 @@ public class InfoBoard : MonoBehaviour
                 return;
             }
         }
+        rmLastInvoked = false;
     }
 
 }
