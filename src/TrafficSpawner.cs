@@ -231,7 +231,7 @@ public class TrafficSpawner : MonoBehaviour
             for (int i = 0; i < numberOfCarsToSpawn/2; i++)
             {
                 if(spawnPositionsRight.Count <= 0)
-                    return;
+                    break;
                 SpawnCar(spawnPositionsRight, LevelController.rightLaneDirection);
             }
         }

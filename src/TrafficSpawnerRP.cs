@@ -41,7 +41,7 @@ public class TrafficSpawnerRP : MonoBehaviour
             for (int i = 0; i < TrafficSpawner.numberOfCarsToSpawn/2; i++)
             {
                 if(spawnPositionsRight.Count <= 0)
-                    return;
+                    break;
                 SpawnCar(spawnPositionsRight, LevelController.rightLaneDirection);
             }
         }
