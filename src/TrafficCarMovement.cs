@@ -222,7 +222,7 @@ public class TrafficCarMovement : MonoBehaviour
                 Rigidbody otherRb = hit.collider.transform.GetComponent<Rigidbody>();
                 if (otherRb != null)
                 {
-                    if (rb.velocity.z > otherRb.velocity.z && rb.velocity.z < 0)
+                    if (direction ? rb.velocity.z > otherRb.velocity.z && rb.velocity.z > 0 : rb.velocity.z < otherRb.velocity.z && rb.velocity.z < 0)
                     {
                         rb.AddForce(-transform.forward * 500 * Time.deltaTime, ForceMode.VelocityChange);
                         brake = true;
@@ -236,7 +236,7 @@ public class TrafficCarMovement : MonoBehaviour
                 Rigidbody otherRb = hit.collider.transform.parent.parent.GetComponent<Rigidbody>();
                 if (otherRb != null)
                 {
-                    if (rb.velocity.z > otherRb.velocity.z && rb.velocity.z > 0.1f)
+                    if (direction ? rb.velocity.z > otherRb.velocity.z && rb.velocity.z > 0.1f : rb.velocity.z < otherRb.velocity.z && rb.velocity.z < -0.1f)
                     {
                         rb.AddForce(-transform.forward * 500 * Time.deltaTime, ForceMode.VelocityChange);
                         brake = true;
@@ -353,6 +353,7 @@ public class TrafficCarMovement : MonoBehaviour
 
     void RandomLaneChange()
     {
+        canRandomLaneChange = true;
         if(Random.Range(0f, 1f) < randomLaneChangeChance)
         {
             ChangeLane();
