@@ -197,7 +197,7 @@ public class GameDataSaver : MonoBehaviour
     public void GetSigmaMode()
     {
         gameData.sigmaMode = SigmaMode.on;
-        global::SigmaMode.rm = SigmaMode.on;
+        global::SigmaMode.on = SigmaMode.on;
     }
 
     public void GetLanguage()
@@ -272,7 +272,7 @@ public class GameDataSaver : MonoBehaviour
     public void LoadSigmaMode()
     {
         SigmaMode.SetToggle(gameData.sigmaMode);
-        global::SigmaMode.rm = gameData.sigmaMode;
+        global::SigmaMode.on = gameData.sigmaMode;
     }
 
     public void LoadLanguage()

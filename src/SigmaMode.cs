@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class SigmaMode : MonoBehaviour
 {
-    public static bool rm = true;
+    public static bool on = true;
 
     void Update()
     {
-        gameObject.GetComponent<SpriteRenderer>().enabled = rm;
+        gameObject.GetComponent<SpriteRenderer>().enabled = on;
     }
 }
