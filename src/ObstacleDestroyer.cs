@@ -107,40 +107,39 @@ public class ObstacleDestroyer : MonoBehaviour
             // ignores.
             rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
 
-            ObstacleDestroyer obstacle = this;
             CollisionSide side = GetComponent<CollisionSide>();
             PlayerLife player = collision.gameObject.GetComponent<PlayerLife>();
 
             if (side.onCooldown)
                 return;
 
-            if (obstacle.destroyed)
+            if (destroyed)
                 return;
 
             // The player's damage is capped at maxDamage; the player takes that times
             // damageMultiplier, and the obstacle loses it times the player's
             // damageToObstacleMultiplier. A hit must exceed what is left, not equal it: with 30
             // left and a multiplier of 1, a 20 hit leaves 10 and a later 15 hit breaks it.
-            float tempBlockedDamage = Mathf.Abs(player.currentVelocity.z);
-            float tempBlockedDamageX = Mathf.Abs(player.currentVelocity.x);
-            float tempDamage = player.GetDamage(tempBlockedDamage, tempBlockedDamageX, side.side);
+            float speedZ = Mathf.Abs(player.currentVelocity.z);
+            float speedX = Mathf.Abs(player.currentVelocity.x);
+            float tempDamage = player.GetDamage(speedZ, speedX, side.side);
             if (tempDamage > maxDamage)
                 tempDamage = maxDamage;
-            float damage = tempDamage * obstacle.damageMultiplier;
+            float damage = tempDamage * damageMultiplier;
             
             player.dealDamage((int)damage);
 
             
             
 
-            if (tempDamage * player.damageToObstacleMultiplier > obstacle.damageToDestroy)
+            if (tempDamage * player.damageToObstacleMultiplier > damageToDestroy)
             {
-                obstacle.Hit(true);
-                player.DestroyObstacle(obstacle);
+                Hit(true);
+                player.DestroyObstacle(this);
             }
             else
             {
-                obstacle.Hit(false);
+                Hit(false);
                 damageToDestroy -= tempDamage * player.damageToObstacleMultiplier;
             }
             side.InvokeResetCooldown();
