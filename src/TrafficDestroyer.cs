@@ -23,7 +23,6 @@ public class TrafficDestroyer : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Player"))
         {
-            TrafficDestroyer td = this;
             CollisionSide cs = GetComponent<CollisionSide>();
             PlayerLife pl = collision.gameObject.GetComponent<PlayerLife>();
 
@@ -37,7 +36,7 @@ public class TrafficDestroyer : MonoBehaviour
 
             float damage = pl.GetDamage(currentZvelocity, currentXvelocity, cs.side);
 
-            float playerDamage = damage * td.damageMultiplier;
+            float playerDamage = damage * damageMultiplier;
 
             if (playerDamage > 0)
             {
@@ -46,15 +45,14 @@ public class TrafficDestroyer : MonoBehaviour
 
 
             hit = true;
-            if (damage * pl.damageToTrafficMultiplier > td.damageToDestroy)
+            if (damage * pl.damageToTrafficMultiplier > damageToDestroy)
             {
                 if (destroyed)
                 {
                     return;
                 }
                 GetComponent<TrafficCarMovement>().enabled = false;
-                GetComponent<TrafficDestroyer>().destroyed = true;
-                SelfDestruction(timeToDestroy);
+                destroyed = true;
                 SelfDestruction(timeToDestroy);
                 pl.DestroyTraffic(this);
 
