@@ -36,7 +36,7 @@ public class TrafficCarMovement : MonoBehaviour
     {
         startForwardForce = forwardForce;
         rb = GetComponent<Rigidbody>();
-        direction = (transform.rotation.eulerAngles.y == 180 ? 0 : 1) == 1;
+        direction = transform.rotation.eulerAngles.y != 180;
         if (direction)
         {
             frontLights.SetActive(false);
@@ -282,7 +282,7 @@ public class TrafficCarMovement : MonoBehaviour
         if (LevelController.rightLaneDirection == LevelController.leftLaneDirection)
         {
 
-            if (UnityEngine.Random.Range(0, 2) == 0 && currentLane < 4)
+            if (Random.Range(0, 2) == 0 && currentLane < 4)
             {
                 if (LaneChangeRaycast(currentLane + 1))
                 {
@@ -340,7 +340,7 @@ public class TrafficCarMovement : MonoBehaviour
         float laneX = TrafficSpawner.laneXpos[lane - 1];
         Vector3 startPosition = new Vector3(laneX, 0.3f, transform.position.z);
 
-        bool hitFront = Physics.Raycast(startPosition, transform.forward, laneChangeRaycastDistance); ;
+        bool hitFront = Physics.Raycast(startPosition, transform.forward, laneChangeRaycastDistance);
         bool hitBack = Physics.Raycast(startPosition, -transform.forward, laneChangeRaycastDistance);
 
         return !(hitFront || hitBack);
