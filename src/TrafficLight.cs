@@ -26,7 +26,7 @@ public class TrafficLight : MonoBehaviour
     {
         // Random.Range with ints excludes the upper bound, so the start is 50/50; the random first
         // delay keeps lights out of step with each other.
-        red = Random.Range(0, 2) == 1 ? true : false;
+        red = Random.Range(0, 2) == 1;
         light1.SetLight(red);
         light2.SetLight(red);
         InvokeRepeating("SwitchLight", Random.Range(0, swichTime), swichTime);
