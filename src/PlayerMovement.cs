@@ -186,7 +186,7 @@ public class PlayerMovement : MonoBehaviour
 
         if (!updateSpeedUI) return;
 
-        speedText.text = ((int)speed).ToString() ?? "";
+        speedText.text = ((int)speed).ToString();
 
         updateSpeedUI = false;
         Invoke("ResetUpdateSpeed", UpdateSpeedCooldown);
