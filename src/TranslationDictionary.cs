@@ -11,7 +11,6 @@ using UnityEngine;
 
 public class TranslationDictionary : MonoBehaviour
 {
-    #nullable disable
     /// <summary>
     /// Its integer value is the index into each string array, so it must match the array order:
     /// English entries come first, Polish second.
