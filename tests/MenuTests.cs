@@ -1,4 +1,4 @@
-// The race scene's jobs around the road, played from the start: pause, tutorial, game over, day and
+// The race scene's menus and surroundings, played from the start: pause, tutorial, game over, day and
 // night, cursor, settings and decoration.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The race scene's jobs on the road, played from the start: driving, the endless road, traffic,
+// The race scene's road, played from the start: driving, the endless road, traffic,
 // crashes, scoring, pickups and hazards.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The rules that the title's jobs rest on, through the game's own code.
+// The rules that the title scene rests on, through the game's own code.
 using TMPro;
 using UnityEngine;
 using Xunit;

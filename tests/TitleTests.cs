@@ -1,4 +1,4 @@
-// The title scene's jobs, played from the start as a user would.
+// The title scene, played from the start as a user would.
 using System.IO;
 using UnityEngine;
 using Xunit;
