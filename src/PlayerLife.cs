@@ -213,7 +213,7 @@ public class PlayerLife : MonoBehaviour
     {
         if (Durabilitymeter == null) { Debug.LogWarning("Durabilitymeter is not assigned!"); return; }
 
-        float durPercent = (float)durability / (float)startDurability;
+        float durPercent = (float)durability / startDurability;
         float targetRotation = Mathf.Lerp(0, -100f, durPercent);
         Quaternion rotation = initialDurabilitymeter * Quaternion.Euler(0, 0, targetRotation);
         Durabilitymeter.localRotation = Quaternion.Lerp(Durabilitymeter.localRotation, rotation, Time.deltaTime * 10);
@@ -223,13 +223,13 @@ public class PlayerLife : MonoBehaviour
     {
         durabilityText.text = durability.ToString();
 
-        float durPercent = (float)durability / (float)startDurability;
+        float durPercent = (float)durability / startDurability;
         durabilityBar.GetComponent<Image>().fillAmount = Mathf.Lerp(durabilityBar.GetComponent<Image>().fillAmount, durPercent, Time.deltaTime * 10);
     }
 
     void UpdateParticles()
     {
-        float durPercent = (float)durability / (float)startDurability;
+        float durPercent = (float)durability / startDurability;
         if(durPercent <= 0.1f)
         {
             if (!smoke2.isPlaying) { smoke2.Play(); }
