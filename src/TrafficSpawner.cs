@@ -95,7 +95,7 @@ public class TrafficSpawner : MonoBehaviour
 
             for (int i = 0; i < numberOfCarsToSpawn; i++)
             {
-                if((i)%2 == 0 && spawnPositionsRight.Count > 0)
+                if(i%2 == 0 && spawnPositionsRight.Count > 0)
                     SpawnCar(spawnPositionsRight, LevelController.rightLaneDirection);
                 else 
                 {if(spawnPositionsLeft.Count > 0)
